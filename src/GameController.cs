@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour {
 
                 // The spawn side picks the direction: balls from the top (ySide 1) get negative
                 // speed and fall toward the centre.
-                GameObject tball = Instantiate(ballCKind, new Vector3(Random.Range(xLimit, -xLimit), yLimit * ySide, 0), Quaternion.identity) as GameObject;
+                GameObject tball = Instantiate(ballCKind, new Vector3(Random.Range(xLimit, -xLimit), yLimit * ySide, 0), Quaternion.identity);
                 tball.GetComponent<Ball>().speed = ballSpeed * -ySide;
                 tball.GetComponent<Ball>().ballColor = ballC;
             }
